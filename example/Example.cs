@@ -146,7 +146,7 @@ public static class Example
 				s.Append (text.enabled ? $" text \"{text.text}\"" : " text hidden");
 			var audio = o.GetComponent<AudioSource> ();
 			if (audio != null)
-				s.Append ($"{(audio.isPlaying ? " sound played," : "")} volume {audio.volume:0.00}");
+				s.Append ($"{(audio.isPlaying ? $" sound played, {audio.time:0.00} s in," : "")} volume {audio.volume:0.00}");
 			if (o.GetComponent<Renderer> ()?.enabled == false)
 				s.Append (" renderer off");
 			if (o.GetComponent<Collider> ()?.enabled == false)

@@ -215,9 +215,12 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		float level = 1;
+		double started;
 		public bool isPlaying;
 		public float volume { get => level; set => level = Math.Clamp (value, 0f, 1f); }
-		public void Play () => isPlaying = true;
+		/// <summary>How far the sound has played, in seconds: Play starts it again from 0.</summary>
+		public float time => isPlaying ? (float)(Engine.time - started) : 0;
+		public void Play () { isPlaying = true; started = Engine.time; }
 	}
 
 	public class Collision
@@ -234,8 +237,8 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		/// <summary>A frame here is one physics step.</summary>
-		public static readonly float deltaTime = 0.02f;
+		/// <summary>The length of the frame in Update, and of one physics step (0.02 s) elsewhere.</summary>
+		public static float deltaTime { get; internal set; } = Engine.step;
 	}
 
 	public static class Debug
@@ -272,7 +275,9 @@ namespace UnityEngine
 		internal static readonly List<GameObject> doomed = new List<GameObject> ();
 		static readonly HashSet<MonoBehaviour> started = new HashSet<MonoBehaviour> ();
 		static readonly List<(MonoBehaviour owner, IEnumerator routine, double due)> routines = new List<(MonoBehaviour, IEnumerator, double)> ();
-		static double time;
+		internal const float step = 0.02f;
+		internal static double time;
+		static double physics;
 
 		/// <summary>A template, as a prefab is: not live, and it runs only once copied.</summary>
 		public static GameObject Prefab (string name)
@@ -282,22 +287,30 @@ namespace UnityEngine
 			return g;
 		}
 
-		/// <summary>One frame with these keys and buttons held: Awake and Start of the new scripts, one
-		/// physics step (FixedUpdate, then velocities move objects), Update, the coroutines due, the destroys.</summary>
-		public static void Frame (params string[] held)
+		/// <summary>One frame of one physics step's length with these keys and buttons held.</summary>
+		public static void Frame (params string[] held) => Frame (step, held);
+
+		/// <summary>One frame of that many seconds: Awake and Start of the new scripts, each physics step
+		/// that the frames have passed (FixedUpdate, then velocities move objects), Update, the coroutines
+		/// due, the destroys. A short frame may pass no physics step.</summary>
+		public static void Frame (float seconds, params string[] held)
 		{
 			Input.Hold (held);
 			var fresh = Scripts ().Where (started.Add).ToList ();
 			fresh.ForEach (s => Call (s, "Awake"));
 			fresh.ForEach (s => Call (s, "Start"));
-			Each ("FixedUpdate");
-			foreach (var o in objects) {
-				var body = o.GetComponent<Rigidbody> ();
-				if (body != null)
-					o.transform.position += body.velocity * Time.deltaTime;
+			for (; physics + step <= time + seconds + 1e-6; physics += step) {
+				Each ("FixedUpdate");
+				foreach (var o in objects) {
+					var body = o.GetComponent<Rigidbody> ();
+					if (body != null)
+						o.transform.position += body.velocity * step;
+				}
 			}
+			Time.deltaTime = seconds;
 			Each ("Update");
-			time += Time.deltaTime;
+			Time.deltaTime = step;
+			time += seconds;
 			foreach (var r in routines.Where (r => r.due <= time + 1e-6).ToList ()) {
 				routines.Remove (r);
 				if (objects.Contains (r.owner.gameObject))
@@ -313,7 +326,7 @@ namespace UnityEngine
 			doomed.Clear ();
 			started.Clear ();
 			routines.Clear ();
-			time = 0;
+			time = physics = 0;
 			Input.Hold ();
 			Input.Hold ();
 			Cursor.visible = true;
