@@ -86,57 +86,8 @@ public class Scr_RotateMouse : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		anim.SetFloat ("par_pause", par_pause);
-		anim.SetFloat ("par_bar", par_bar);
-		anim.SetFloat ("par_shout", par_shout);
-        anim.SetFloat("par_surf", par_surf);
-		anim.SetFloat ("par_mis", par_mis);
-        anim.SetFloat ("par_die", par_die);
-		anim.SetFloat ("par_win", par_win);
-		anim.SetFloat ("par_cart", par_cart);
-
-        // surflock freezes steering during the surf attack, a hit and death, and EndAni releases
-        // it.
-        if (surflock == false)
-            {
-                distance = Vector3.Distance(transform.position, cursor.transform.position);
-                // The player only turns while the cursor is within 105 degrees of its facing.
-                // Beyond that it keeps its heading.
-                if (Vector3.Angle(transform.forward, cursor.transform.position - transform.position) < 105f)
-                {
-                    Vector3 dir = cursor.position - transform.position;
-                    // Flattening y keeps the turn to yaw only, so the body never tilts toward a
-                    // cursor above or below it.
-                    dir.y = 0;
-
-                    Quaternion rot = Quaternion.LookRotation(dir);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, rot, Time.deltaTime * 1.55f);
-                }
-                
-                Debug.Log (Vector3.Angle(transform.forward, cursor.transform.position - transform.position));
-            }
-	}
-
-
-	//FIXED UPDATE-----------------------------------------------------------
-	void FixedUpdate ()
-	{
-		// countdown counts physics steps. After the surf attack sets it to 60, steps 59 to 31
-		// leave the velocity as it was, steps 30 to 1 run at 45, and then normal speed resumes.
-		countdown--;
-		if (countdown >= 1 && countdown <= 30) {
-
-			rigid.velocity = transform.forward * 45;
-
-		}
-		if (countdown <= 0) {
-			countdown = 0;
-			rigid.velocity = transform.forward * moveSpeed;
-		}
-		if (countdown <= 0 && lifecount <= -1) {
-			countdown = 0;
-			rigid.velocity = transform.forward * 0;
-		}
+		// Key-down holds for one rendered frame only, and a frame may run no physics step, so the
+		// attack keys are read here and not in FixedUpdate.
 		if (Input.GetKeyDown ("up") || Input.GetKeyDown ("1") || HoloPlaySDK.HoloPlayButton.GetButtonDown(HoloPlaySDK.HP_Button.ONE)) {
 			// The "Player" tag doubles as the idle state. Attacks, hits and death change it, which
 			// blocks new attacks until EndAni restores it. strikeagain adds the cooldown.
@@ -190,6 +141,57 @@ public class Scr_RotateMouse : MonoBehaviour
 				Instantiate (cart, transform.position + (transform.up * -5) + (transform.forward*2.15f), transform.rotation).transform.parent = transform;
 			}
 
+		}
+		anim.SetFloat ("par_pause", par_pause);
+		anim.SetFloat ("par_bar", par_bar);
+		anim.SetFloat ("par_shout", par_shout);
+        anim.SetFloat("par_surf", par_surf);
+		anim.SetFloat ("par_mis", par_mis);
+        anim.SetFloat ("par_die", par_die);
+		anim.SetFloat ("par_win", par_win);
+		anim.SetFloat ("par_cart", par_cart);
+
+        // surflock freezes steering during the surf attack, a hit and death, and EndAni releases
+        // it.
+        if (surflock == false)
+            {
+                distance = Vector3.Distance(transform.position, cursor.transform.position);
+                // The player only turns while the cursor is within 105 degrees of its facing.
+                // Beyond that it keeps its heading.
+                if (Vector3.Angle(transform.forward, cursor.transform.position - transform.position) < 105f)
+                {
+                    Vector3 dir = cursor.position - transform.position;
+                    // Flattening y keeps the turn to yaw only, so the body never tilts toward a
+                    // cursor above or below it.
+                    dir.y = 0;
+
+                    Quaternion rot = Quaternion.LookRotation(dir);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, rot, Time.deltaTime * 1.55f);
+                }
+                
+                Debug.Log (Vector3.Angle(transform.forward, cursor.transform.position - transform.position));
+            }
+	}
+
+
+	//FIXED UPDATE-----------------------------------------------------------
+	void FixedUpdate ()
+	{
+		// countdown counts physics steps. After the surf attack sets it to 60, steps 59 to 31
+		// leave the velocity as it was, steps 30 to 1 run at 45, and then normal speed resumes.
+		countdown--;
+		if (countdown >= 1 && countdown <= 30) {
+
+			rigid.velocity = transform.forward * 45;
+
+		}
+		if (countdown <= 0) {
+			countdown = 0;
+			rigid.velocity = transform.forward * moveSpeed;
+		}
+		if (countdown <= 0 && lifecount <= -1) {
+			countdown = 0;
+			rigid.velocity = transform.forward * 0;
 		}
 	}
 

@@ -15,7 +15,7 @@ public Renderer rend;
 	// Update is called once per frame
 	void Update () 
 	{
-		if (Input.GetButton("ActA") || Input.GetButton("ActB") || Input.GetButton("ActX") || Input.GetButton("ActY") || Input.GetKey("space"))
+		if (touchenabled == true && (Input.GetButton("ActA") || Input.GetButton("ActB") || Input.GetButton("ActX") || Input.GetButton("ActY") || Input.GetKey("space")))
 		{
 			touchenabled = false;
 			rend.enabled = false;

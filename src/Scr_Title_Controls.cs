@@ -15,7 +15,7 @@ public class Scr_Title_Controls : MonoBehaviour {
 	void Update () {
 		anim.SetFloat ("par_dream", par_dream);
 	// Any of the four buttons or space starts the title animation through par_dream.
-	if (Input.GetButton("ActA") || Input.GetButton("ActB") || Input.GetButton("ActX") || Input.GetButton("ActY") || Input.GetKey("space"))
+	if (touchenabled == true && (Input.GetButton("ActA") || Input.GetButton("ActB") || Input.GetButton("ActX") || Input.GetButton("ActY") || Input.GetKey("space")))
 		{
 			touchenabled = false;
 			par_dream = 1;

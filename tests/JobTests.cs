@@ -29,6 +29,7 @@ public class JobTests
 	static string Scene => SceneManager.GetActiveScene ().name;
 	static string Shown (string name) => Find (name).GetComponent<Text> ().text;
 	static bool Played (string name) => Find (name).GetComponent<AudioSource> ().isPlaying;
+	static float PlayedFor (string name) => Find (name).GetComponent<AudioSource> ().time;
 	static float Speed => Find ("Player").GetComponent<Rigidbody> ().velocity.magnitude;
 	static float Heading => MathF.Atan2 (Find ("Player").transform.forward.x, Find ("Player").transform.forward.z) * 180 / MathF.PI;
 	static void Near (Vector3 expected, Vector3 actual) => Assert.True (Vector3.Distance (expected, actual) < 0.01f, actual.ToString ());
@@ -46,9 +47,9 @@ public class JobTests
 	public void TitleButtonStartsTheDreamAndContinueSceneLoadsTheIntro ()
 	{
 		Example.Build ("title");
-		Run ("ActB", "wait 0.02");
+		Run ("ActB", "ActB", "wait 0.02");
 		Assert.Equal (1, Par ("par_dream", "Title"));
-		Assert.True (Played ("Title"));
+		Assert.Equal (0.06f, PlayedFor ("Title"), 3);
 		Run ("send Title ContinueScene");
 		Assert.Equal ("S-MT_2INTRO", Scene);
 	}
@@ -66,11 +67,11 @@ public class JobTests
 	public void SecondTitleButtonClearsItAndLoadsTheCutsceneThreeSecondsLater ()
 	{
 		Example.Build ("intro");
-		Run ("ActY");
+		Run ("ActY", "ActY");
 		Assert.False (Find ("Title2").GetComponent<Renderer> ().enabled);
 		Assert.Empty (Find ("Title2").transform.Cast<Transform> ());
 		Assert.DoesNotContain (Engine.objects, o => o.name.StartsWith ("Child"));
-		Assert.True (Played ("Title2"));
+		Assert.Equal (0.04f, PlayedFor ("Title2"), 3);
 		Run ("wait 2.9");
 		Assert.Equal ("intro", Scene);
 		Run ("wait 0.1");
@@ -148,6 +149,9 @@ public class JobTests
 		Assert.DoesNotContain ("AttackBar Reload", Inbox.got);
 		Run ("wait 0.1");
 		Assert.Contains ("AttackBar Reload", Inbox.got);
+		Run ("send Player EndAni");
+		Engine.Frame (0.01f, key);
+		Assert.Equal (2, Inbox.got.Count (m => m == "AttackBar Fired"));
 	}
 
 	[Fact]
