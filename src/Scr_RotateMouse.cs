@@ -237,8 +237,7 @@ public class Scr_RotateMouse : MonoBehaviour
 	//Animation Events are now Messages
 	public void Step()
 	{
-		var footsound = GetComponent<AudioSource> ();
-        footsound.Play();
+		GetComponent<AudioSource>().Play();
 	}
 	/// <summary>
 	/// Sent when an action animation ends. It resets every action parameter except par_pause,

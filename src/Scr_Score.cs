@@ -34,10 +34,10 @@ public class Scr_Score : MonoBehaviour
 	{
 		
 		if (multiply == false) {
-			text.text = string.Empty + score.ToString ("f0");
+			text.text = score.ToString ("f0");
 		}
 		if (multiply == true) {
-			text.text = string.Empty + score.ToString ("f0") + " +  x " + multiplier.ToString("f1");
+			text.text = score.ToString ("f0") + " +  x " + multiplier.ToString("f1");
 		}
 		
 		// Each threshold pays out once, guarded by its own flag. The payout is a life on the
@@ -49,8 +49,7 @@ public class Scr_Score : MonoBehaviour
 			lives.SendMessage ("IncreaseLife");
 			main.SendMessage("LifeBack");
 			scorestop1 = true;
-            var footsound = GetComponent<AudioSource>();
-            footsound.Play();
+            GetComponent<AudioSource>().Play();
 			timer.SendMessage("IncreaseTime");
 		}
 		if (score >= 12500 && scorestop2 == false)
@@ -59,8 +58,7 @@ public class Scr_Score : MonoBehaviour
 			lives.SendMessage ("IncreaseLife");
 			main.SendMessage("LifeBack");
 			scorestop2 = true;
-            var footsound = GetComponent<AudioSource>();
-            footsound.Play();
+            GetComponent<AudioSource>().Play();
 			timer.SendMessage("IncreaseTime");
 		}
 		if (score >= 250000 && scorestop3 == false)
@@ -69,8 +67,7 @@ public class Scr_Score : MonoBehaviour
 			lives.SendMessage ("IncreaseLife");
 			main.SendMessage("LifeBack");
 			scorestop3 = true;
-            var footsound = GetComponent<AudioSource>();
-            footsound.Play();
+            GetComponent<AudioSource>().Play();
 			timer.SendMessage("IncreaseTime");
 		}
 		if (score >= 1000000 && scorestop4 == false)
@@ -79,13 +76,11 @@ public class Scr_Score : MonoBehaviour
 			lives.SendMessage ("IncreaseLife");
 			main.SendMessage("LifeBack");
 			scorestop4 = true;
-            var footsound = GetComponent<AudioSource>();
-            footsound.Play();
+            GetComponent<AudioSource>().Play();
 			timer.SendMessage("IncreaseTime");
 		}
 
-		Scene currentScene = SceneManager.GetActiveScene(); 
-		string sceneName = currentScene.name;
+		string sceneName = SceneManager.GetActiveScene().name;
 		if (sceneName == "S-MT_3pt5CUTSCENE2")
 		{
 			text.enabled = false;

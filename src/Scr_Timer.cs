@@ -30,8 +30,7 @@ public class Scr_Timer : MonoBehaviour {
 			player.SendMessage ("DeathClock");
 			enemyparent.SendMessage ("DeathClock");
 		}
-		Scene currentScene = SceneManager.GetActiveScene(); 
-		string sceneName = currentScene.name;
+		string sceneName = SceneManager.GetActiveScene().name;
 		// The timer is removed in the cutscene and score scenes.
 		if (sceneName == "S-MT_3pt5CUTSCENE2" || sceneName == "S-MT_4SCORE")
 		{
@@ -45,8 +44,7 @@ public class Scr_Timer : MonoBehaviour {
 	{
 		time -- ;
 		if (time <= 5 && time >= 0) {
-			var footsound = GetComponent<AudioSource> ();
-			footsound.Play ();
+			GetComponent<AudioSource>().Play();
 		}
 	}
 	public void IncreaseTime ()

@@ -30,8 +30,7 @@ public Renderer rend;
 			// Begin waits 3 seconds before loading the first cutscene, which leaves time for the
 			// sound to play.
 			StartCoroutine (Begin());
-			var footsound = GetComponent<AudioSource> ();
-			footsound.Play ();
+			GetComponent<AudioSource>().Play();
 		}
 	}
 
@@ -53,8 +52,7 @@ public Renderer rend;
 		}
 		list.ForEach(child => Destroy(child));
 		StartCoroutine (Begin());
-		var footsound = GetComponent<AudioSource> ();
-		footsound.Play ();
+		GetComponent<AudioSource>().Play();
 	}
 
 }

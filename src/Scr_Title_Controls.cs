@@ -19,8 +19,7 @@ public class Scr_Title_Controls : MonoBehaviour {
 		{
 			touchenabled = false;
 			par_dream = 1;
-            var footsound = GetComponent<AudioSource>();
-            footsound.Play();
+            GetComponent<AudioSource>().Play();
 		}
 	}
 	/// <summary>
@@ -37,7 +36,6 @@ public class Scr_Title_Controls : MonoBehaviour {
 	{
 		touchenabled = false;
 		par_dream = 1;
-		var footsound = GetComponent<AudioSource> ();
-		footsound.Play ();
+		GetComponent<AudioSource>().Play();
 	}
 }

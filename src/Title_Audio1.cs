@@ -14,8 +14,7 @@ public class Title_Audio1 : MonoBehaviour {
 	{
 	// Once triggered, volume drops by 1 per second, so full volume fades out in one second.
 	if (audctrl == true) {
-		var audiocue = GetComponent<AudioSource>();
-		audiocue.volume -= 1f * Time.deltaTime;
+		GetComponent<AudioSource>().volume -= 1f * Time.deltaTime;
 	}	
 		// This runs every frame, so it overrides the hiding done in Start.
 		Cursor.visible = true;
