@@ -46,7 +46,7 @@ public class Scr_RotateMouse : MonoBehaviour
 
     public GameObject lives;
 	public GameObject camera;
-	bool incasebool = false;
+	bool gameover = false;
 	float lifecount = 3;
 
 	private bool strikeagain = true;
@@ -213,14 +213,14 @@ public class Scr_RotateMouse : MonoBehaviour
 			lives.SendMessage ("DecreaseLife");
             
 		}
-		// incasebool makes the next EndAni load the score scene once the death animation ends.
+		// gameover makes the next EndAni load the score scene once the death animation ends.
 		if (col.gameObject.tag == "Enemy" && gameObject.tag == "Player" && lifecount <= 0) {
 			Instantiate (dead, transform.position, transform.rotation);
 			gameObject.tag = "Dying";
 			par_die = 1;
 			moveSpeed = 0;
 			surflock = true;
-			incasebool = true;
+			gameover = true;
 		}
 
 		// par_pause stays 1 for as long as the player touches a barrier.
@@ -253,7 +253,7 @@ public class Scr_RotateMouse : MonoBehaviour
 		surflock = false;
 		colzcart.enabled = false;
 		gameObject.tag = "Player";
-		if (incasebool == true) {
+		if (gameover == true) {
 			SceneManager.LoadScene("S-MT_4SCORE");
 		}
 	}
