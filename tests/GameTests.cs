@@ -22,7 +22,7 @@ public class Inbox : MonoBehaviour
 	void DeathClock () => Note ();
 }
 
-public class JobTests
+public class GameTests
 {
 	static GameObject Find (string name) => GameObject.Find (name);
 	static float Par (string parameter, string name = "Player") => Find (name).GetComponent<Animator> ().GetFloat (parameter);
